@@ -1,0 +1,7 @@
+public class DialogUtils
+{
+
+    public const string YARN_START_NODE = "Start";
+
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Yarn.Unity;
+
+public class Push : MonoBehaviour
+{
+    
+    [YarnCommand("push")]
+    public void PushBack(string argument)
+    {
+        // Throws on a non-integer argument. A positive value moves the object left along x.
+        int d = int.Parse(argument.Trim());
+        transform.position -= new Vector3(d, 0);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StopCameraShake : MonoBehaviour
+{
+    void Start()
+    {
+        // Fails when there is no CameraFollow in the loaded scenes.
+        CameraFollow Cf = FindObjectOfType<CameraFollow>();
+        Cf.shaking = false;
+        
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Yarn.Unity;
+
+public class teleportNPC : MonoBehaviour
+{
+    public Transform teleportToPosition;
+
+    [YarnCommand("teleport")]
+
+    public void teleport(string[] argument)
+    {
+        // Moves to the target's position at the time of the call, not tracking it afterwards.
+        transform.position = teleportToPosition.position;
+    }
+}
