@@ -120,8 +120,8 @@ public class Collector : MonoBehaviour
       return;
     }
 
-    // Outside Normal state, player input is ignored, but dialogue commands pass force.
-    if (Singleton<GameState>.Instance.currentState != GameState.State.Normal && !force)
+    // Outside Playing state, player input is ignored, but dialogue commands pass force.
+    if (Singleton<GameState>.Instance.currentState != GameState.State.Playing && !force)
       return;
 
     // The state is recorded before spawning so the item reappears here after leaving and

@@ -30,8 +30,8 @@ public class DistributionRoom : MonoBehaviour {
     void Start() {
         area = GeneralAreaState.CurrentAreaState as HeartAreaState;
         player = GameObject.FindGameObjectWithTag("Player");
-        // Up to Anomaly, Piper starts talking as soon as the room loads.
-        if (area.AreaState <= HeartAreaState.State.Anomaly) {
+        // Up to FirstTimeDistribution, Piper starts talking as soon as the room loads.
+        if (area.AreaState <= HeartAreaState.State.FirstTimeDistribution) {
             piper.GetComponent<NPCDialog>().Execute(player);
         }
         if (area.AreaState > HeartAreaState.State.SearchingConnie) {

@@ -13,14 +13,14 @@ public class EntranceRoomHandler : MonoBehaviour
     /// </summary>
     public void Start()
     {
-        if(GeneralAreaState.CurrentAreaState.currentRoomState == 0)
+        if(((BrainAreaState)GeneralAreaState.CurrentAreaState).currentRoomState == 0)
         {
             WaterDoor.Open();
             GyroDoor.Lock();
             FinalDoor.Lock();
         }
 
-        if(GeneralAreaState.CurrentAreaState.currentRoomState == 1)
+        if(((BrainAreaState)GeneralAreaState.CurrentAreaState).currentRoomState == 1)
         {
             WaterDoor.Lock();
             GyroDoor.Open();
@@ -35,7 +35,7 @@ public class EntranceRoomHandler : MonoBehaviour
             FinalDoor.Open();
         }
 
-        if (GeneralAreaState.CurrentAreaState.toniRoomUnlocked)
+        if (((BrainAreaState)GeneralAreaState.CurrentAreaState).toniRoomUnlocked)
         {
             ToniDoor.Open();
         }

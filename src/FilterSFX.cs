@@ -18,8 +18,8 @@ public class FilterSFX : MonoBehaviour
     {
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
-        // The working clip plays from the LungsCleaned beat onward.
-        if(((LungsAreaState)GeneralAreaState.CurrentAreaState).currentStoryBeat < LungsAreaState.StoryBeat.LungsCleaned)
+        // The working clip plays from the Finale beat onward.
+        if(((LungsAreaState)GeneralAreaState.CurrentAreaState).currentStoryBeat < LungsAreaState.StoryBeat.Finale)
         {
             source.clip = notWorking;
         } else

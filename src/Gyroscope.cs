@@ -27,7 +27,7 @@ public class Gyroscope : MonoBehaviour, IAction
     /// </summary>
     public void Start()
     {
-        ringIndex = GeneralAreaState.CurrentAreaState.ringSavedIndex;
+        ringIndex = ((BrainAreaState)GeneralAreaState.CurrentAreaState).ringSavedIndex;
         if(ringIndex > 0)
         {
             // The collider is resized after the first ring, in Start or in Execute.
@@ -61,7 +61,7 @@ public class Gyroscope : MonoBehaviour, IAction
             upperSpriteObject.GetComponent<SpriteRenderer>().sprite = upperGyroSpr[ringIndex];
             // The index is saved to area state so progress survives reloading the room.
             ringIndex++;
-            GeneralAreaState.CurrentAreaState.ringSavedIndex = ringIndex;
+            ((BrainAreaState)GeneralAreaState.CurrentAreaState).ringSavedIndex = ringIndex;
             Singleton<Monologue>.Instance.ShowHint(hintGood);
         }
         else

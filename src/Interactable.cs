@@ -125,7 +125,7 @@ public class Interactable: MonoBehaviour
     /// A space separates the dialog from the suffix only when the dialog is non-empty. The key
     /// label is shown as a prefix when displayKey is set.
     /// </summary>
-    public void ConcatDialog(GameObject interactor) {
+    public void ConcatDialog(GameObject interactor = null) {
         string dialogSuffix = "";
         if (dialog.Length > 0) {
             dialogSuffix = " ";

@@ -52,8 +52,8 @@ public class Interactor : MonoBehaviour
   /// <returns>A boolean. Returns true if the interaction was successfully received.</returns>
   private bool Interact()
   {
-    // Interaction works only in Normal state.
-    if (Singleton<GameState>.Instance.currentState != GameState.State.Normal)
+    // Interaction works only in Playing state.
+    if (Singleton<GameState>.Instance.currentState != GameState.State.Playing)
     {
       return false;
     }

@@ -30,7 +30,7 @@ public class MainPuzzle : MonoBehaviour
     private void Start()
     {
         listSize = allPuzzles.Count;
-        sicherungsKastenScore = GeneralAreaState.CurrentAreaState.sicherungsKaestenSpeicher;
+        sicherungsKastenScore = ((BrainAreaState)GeneralAreaState.CurrentAreaState).sicherungsKaestenSpeicher;
         if(sicherungsKastenScore >=2)
         {
             challengeDoor.Unlock();
@@ -52,7 +52,7 @@ public class MainPuzzle : MonoBehaviour
     public void CountSicherungskasten()
     {
         sicherungsKastenScore++;
-        GeneralAreaState.CurrentAreaState.sicherungsKaestenSpeicher++;
+        ((BrainAreaState)GeneralAreaState.CurrentAreaState).sicherungsKaestenSpeicher++;
         correctDing.Play();
 
         // Exact matches, so each stage fires only once when its count is reached.

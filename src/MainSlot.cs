@@ -48,7 +48,7 @@ public class MainSlot : MonoBehaviour
                 // entrance to the gyro stage.
                 Singleton<CameraFollow>.Instance.shaking = false;
                 Singleton<Monologue>.Instance.ShowHint(hint, 5f);
-                GeneralAreaState.CurrentAreaState.currentRoomState = 1;
+                ((BrainAreaState)GeneralAreaState.CurrentAreaState).currentRoomState = 1;
                 
                 return true;
             }

@@ -23,7 +23,7 @@ public class PlayerMovement : MonoBehaviour
     inputActions.Player.Move.performed += (ctx) =>
     {
       // Prevent reading when transitioning
-      if (Singleton<GameState>.Instance.currentState == GameState.State.Normal)
+      if (Singleton<GameState>.Instance.currentState == GameState.State.Playing)
         movement = ctx.ReadValue<Vector2>();
     };
 
@@ -49,7 +49,7 @@ public class PlayerMovement : MonoBehaviour
 
   void Update()
   {
-    if (Singleton<GameState>.Instance.currentState != GameState.State.Normal)
+    if (Singleton<GameState>.Instance.currentState != GameState.State.Playing)
       return;
 
     // Debug code for layer change (testing)

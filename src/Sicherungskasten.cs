@@ -23,7 +23,7 @@ public class Sicherungskasten : MonoBehaviour, IAction
     /// </summary>
     public void Start()
     {
-        if(thisSicherheitskasten == 1 && GeneralAreaState.CurrentAreaState.skasten1)
+        if(thisSicherheitskasten == 1 && ((BrainAreaState)GeneralAreaState.CurrentAreaState).skasten1)
         {
             GetComponent<SpriteRenderer>().sprite = finalSprite;
             lightSource.SetActive(true);
@@ -31,14 +31,14 @@ public class Sicherungskasten : MonoBehaviour, IAction
             doorToEntrance.Lock();
         }
 
-        if(thisSicherheitskasten == 2 && GeneralAreaState.CurrentAreaState.skasten2)
+        if(thisSicherheitskasten == 2 && ((BrainAreaState)GeneralAreaState.CurrentAreaState).skasten2)
         {
             GetComponent<SpriteRenderer>().sprite = finalSprite;
             lightSource.SetActive(true);
             doorToEntrance.Lock();
         }
 
-        if (thisSicherheitskasten == 3 && GeneralAreaState.CurrentAreaState.skasten3)
+        if (thisSicherheitskasten == 3 && ((BrainAreaState)GeneralAreaState.CurrentAreaState).skasten3)
         {
             GetComponent<SpriteRenderer>().sprite = finalSprite;
             lightSource.SetActive(true);
@@ -70,17 +70,17 @@ public class Sicherungskasten : MonoBehaviour, IAction
             GetComponent<SpriteRenderer>().sprite = finalSprite;
             if (thisSicherheitskasten == 1)
             {
-                GeneralAreaState.CurrentAreaState.skasten1 = true;
+                ((BrainAreaState)GeneralAreaState.CurrentAreaState).skasten1 = true;
             }
 
             if (thisSicherheitskasten == 2)
             {
-                GeneralAreaState.CurrentAreaState.skasten2 = true;
+                ((BrainAreaState)GeneralAreaState.CurrentAreaState).skasten2 = true;
             }
 
             if (thisSicherheitskasten == 3)
             {
-                GeneralAreaState.CurrentAreaState.skasten3 = true;
+                ((BrainAreaState)GeneralAreaState.CurrentAreaState).skasten3 = true;
             }
             lightSource.SetActive(true);
             Singleton<Monologue>.Instance.ShowHint(correctItem);

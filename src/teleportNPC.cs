@@ -7,7 +7,7 @@ public class teleportNPC : MonoBehaviour
 
     [YarnCommand("teleport")]
 
-    public void teleport(string[] argument)
+    public void teleport(string[] argument = null)
     {
         // Moves to the target's position at the time of the call, not tracking it afterwards.
         transform.position = teleportToPosition.position;

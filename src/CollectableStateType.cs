@@ -1,0 +1,4 @@
+public enum CollectableStateType
+{
+    Unchanged, Carrying, Dropped
+}

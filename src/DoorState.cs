@@ -1,0 +1,4 @@
+public enum DoorState
+{
+    Opened, Closed, Locked
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by DialogSystem when a dialogue has ended.
+/// </summary>
+public delegate void OnDialogComplete();

@@ -1,0 +1,4 @@
+public enum PipeDirection
+{
+    None, Up, Right, Down, Left
+}

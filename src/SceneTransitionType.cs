@@ -1,0 +1,4 @@
+public enum SceneTransitionType
+{
+    Local, MoveTo, FadeTo
+}

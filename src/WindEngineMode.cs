@@ -1,0 +1,4 @@
+public enum WindEngineMode
+{
+    INITIAL
+}
