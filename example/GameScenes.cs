@@ -149,6 +149,7 @@ public static class GameScenes
         npcSystem.dialogAvatar = Child(system.dialogCanvas, "Avatar").AddComponent<Image>();
         npcSystem.dialogAvatarName = system.dialogName;
 
+        new GameObject("Resetter").AddComponent<Resetter>().transitionInfo = FadeTo("", 0, Vector2.zero, GameState.State.Playing);
         new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
         var menu = new GameObject("IngameMenu").AddComponent<IngameMenuActions>();
         menu.IngameMenuUI = Child(ui, "IngameMenuUI");
