@@ -84,7 +84,7 @@ public static class GameScenes
         list.items = new[] { MenuItem(list, "New Game", actions.NewGame), MenuItem(list, "Exit", actions.ExitGame) };
     }
 
-    static MenuListItem MenuItem(MenuList list, string label, UnityEngine.Events.UnityAction action)
+    public static MenuListItem MenuItem(MenuList list, string label, UnityEngine.Events.UnityAction action)
     {
         var item = Child(list.gameObject, label).AddComponent<MenuListItem>();
         item.GetComponent<Text>().text = label;
@@ -99,12 +99,12 @@ public static class GameScenes
         var player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<Rigidbody2D>();
         player.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-        var reach = player.AddComponent<CircleCollider2D>();
-        reach.isTrigger = true;
-        reach.radius = 1;
         var movement = player.AddComponent<PlayerMovement>();
         movement.rigidbody = player.GetComponent<Rigidbody2D>();
-        var interactor = player.AddComponent<Interactor>();
+        var reach = Child(player, "Interactor").AddComponent<CircleCollider2D>();
+        reach.isTrigger = true;
+        reach.radius = 1;
+        var interactor = reach.gameObject.AddComponent<Interactor>();
         interactor.interactorCollider = reach;
         interactor.player = player;
         var collector = player.AddComponent<Collector>();

@@ -60,7 +60,7 @@ public static class Program
             ["state"] = GameState.Instance.currentState.ToString(),
             ["menu"] = menu ? string.Join(" | ", menu.items.Select(i => i.GetComponent<Text>().text)) : "",
             ["hint"] = monologue && monologue.ui.activeSelf ? monologue.textUI.text : "",
-            ["prompt"] = player ? player.GetComponent<Interactor>().aimingInteractable?.textMesh?.text ?? "" : "",
+            ["prompt"] = player ? player.GetComponentInChildren<Interactor>().aimingInteractable?.textMesh?.text ?? "" : "",
             ["dialogue"] = dialog && dialog.dialogCanvas.activeSelf ? dialog.dialogName.text + ": " + dialog.dialogText.text.Trim().Replace("\n", " / ") : "",
             ["options"] = dialog ? string.Join(" | ", dialog.dialogOptionTransform.GetComponentsInChildren<DialogOption>().Select(o => o.selectionIndicator.text + o.text.text)) : "",
             ["carrying"] = player ? player.GetComponent<Collector>().carringItem?.title ?? "nothing" : "",

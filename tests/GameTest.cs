@@ -31,6 +31,7 @@ public abstract class GameTest
     /// <summary>Holds a keyboard key for some frames, then releases it and runs one more frame.</summary>
     protected static void Hold(string key, int frames = 1)
     {
+        if (key == "up" || key == "down") key += "Arrow";
         InputSystem.Press("<Keyboard>/" + key);
         EngineHost.RunFrames(frames);
         InputSystem.Release("<Keyboard>/" + key);

@@ -43,7 +43,7 @@ public class SceneTests : GameTest
         }));
         EnterRoom("Hall", hall);
 
-        Hold("d", 20);
+        Hold("d", 25);
         Assert.Equal(GameState.State.SceneTransition, GameState.Instance.currentState);
         EngineHost.RunSeconds(1.5f);
 
@@ -62,7 +62,7 @@ public class SceneTests : GameTest
         EnterRoom("Hall", hall);
         var material = (Material)typeof(PostProcessLighting).GetField("lightingMaterial", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<PostProcessLighting>());
 
-        Hold("d", 20);
+        Hold("d", 25);
         float strongest = 0;
         for (int frame = 0; frame < 125; frame++, EngineHost.Frame())
             strongest = Mathf.Max(strongest, material.GetFloat("_FadeStrength"));
@@ -88,7 +88,7 @@ public class SceneTests : GameTest
         GameState.Instance.playerPosition = new Vector2(-2, 1);
         var spikes = GameObject.Find("Spikes");
 
-        Hold("d", 20);
+        Hold("d", 25);
         Assert.Equal(GameState.State.SceneTransition, GameState.Instance.currentState);
         EngineHost.RunSeconds(2.5f);
 
