@@ -367,14 +367,14 @@ public class DialogSystem : DialogueUIBehaviour
     IEnumerator OptionInteraction()
     {
         // The 0.2 s wait sets the repeat rate while the direction is held.
-        if (navigation > 0)
+        if (navigation < 0)
         {
             SelectNextOption();
 
             yield return new WaitForSeconds(0.2f);
         }
 
-        if (navigation < 0)
+        if (navigation > 0)
         {
             SelectPrevOption();
 

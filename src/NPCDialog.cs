@@ -88,8 +88,8 @@ public class NPCDialog : MonoBehaviour, IAction, IDynamicInteraction
             if (collector.carringItem == itemToRemove)
             {
                 collector.Give();
-                itemToRemove = null;
             }
+            itemToRemove = null;
         }
 
         if (onDialogEnd != null)
