@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Hides the item image once during cutscenes and scene transitions. Recover is not called here.
+/// Hides the item image during cutscenes and scene transitions and recovers it afterwards.
 /// </summary>
 public class HideItem : MonoBehaviour
 {
@@ -19,6 +19,10 @@ public class HideItem : MonoBehaviour
       {
         Hide();
       }
+    }
+    else if (isHidden)
+    {
+      Recover();
     }
   }
 
