@@ -13,7 +13,7 @@ public class ChangeRoomSettings : MonoBehaviour
     void Start() {
         if ((GeneralAreaState.CurrentAreaState as JointsAreaState).woodyIsFree) {
             roomSettings.GetComponent<AmbienceController>().settings = workingSettings;
-            gameObject.GetComponent<AmbienceController>().UpdateSettings(-1f, null);
+            roomSettings.GetComponent<AmbienceController>().UpdateSettings(-1f, null);
         }
     }
 }
