@@ -13,7 +13,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
+        float level = 1;
+        public float volume { get => level; set => level = Mathf.Clamp01(value); }
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
