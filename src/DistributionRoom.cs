@@ -63,14 +63,14 @@ public class DistributionRoom : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each PipeRotator reports by its Id. The puzzle counts as solved only when no recorded pipe
-    /// is false, so pipes that have not reported yet do not block it.
+    /// Each PipeRotator reports by its Id. The puzzle counts as solved only when every pipe in the
+    /// room has reported and none is false.
     /// </summary>
     public void SetPipeState(int id, bool value) {
         pipeStates[id] = value;
 
         // Pipes are at the correct position.
-        if (!pipeStates.ContainsValue(false)) {
+        if (!pipeStates.ContainsValue(false) && pipeStates.Count == FindObjectsOfType<PipeRotator>().Length) {
             PipesSolved();
             ActivateTanks(true);
         } else {
