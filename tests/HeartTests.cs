@@ -34,13 +34,13 @@ public class HeartTests : GameTest
         EngineHost.RunSeconds(2.5f);
     }
 
-    internal static GameObject G(string name) => GameObject.Find(name);
-    internal static T C<T>(string name) => G(name).GetComponent<T>();
+    internal static GameObject Named(string name) => GameObject.Find(name);
+    internal static T Part<T>(string name) => Named(name).GetComponent<T>();
     internal static void Interact(string key, int frames) { Hold(key, frames); Hold("e"); }
     internal static void TalkTo(string key, int frames) { Interact(key, frames); Hold("enter", 30); }
     static S Stage => ((HeartAreaState)GeneralAreaState.CurrentAreaState).AreaState;
-    static Sprite Look(string name) => C<SpriteRenderer>(name).sprite;
-    static float Light(string name) => C<LightSource>(name).strength;
+    static Sprite Look(string name) => Part<SpriteRenderer>(name).sprite;
+    static float Light(string name) => Part<LightSource>(name).strength;
 
     List<Sprite> pipes = new() { new(), new(), new(), new() };
     Item diary = GameScenes.CreateItem("Diary", ItemType.Key);
@@ -113,9 +113,9 @@ public class HeartTests : GameTest
         Go("Distribution", distribution);
         Interact("d", 20);
         Hold("e");
-        Assert.True(C<Interactable>("Pipe0").Inactive);
+        Assert.True(Part<Interactable>("Pipe0").Inactive);
         EngineHost.RunSeconds(2);
-        Assert.True(C<SpriteRenderer>("Puddle0").color.a < 0.05f);
+        Assert.True(Part<SpriteRenderer>("Puddle0").color.a < 0.05f);
         Interact("d", 20);
         Assert.Same(pipes[2], Look("Pipe1"));
 
@@ -127,21 +127,21 @@ public class HeartTests : GameTest
         Assert.Same(pipes[0], Look("Pipe1"));
         Assert.Equal(S.PipePuzzleSolved, Stage);
         Assert.StartsWith("I think I should check", Hint);
-        Assert.True(Light("Tank") == 0.9f && C<AudioSource>("Tank").isPlaying);
+        Assert.True(Light("Tank") == 0.9f && Part<AudioSource>("Tank").isPlaying);
 
         Go("Burner", burner);
         Assert.Equal(0.9f, Light("Heater"));
         TalkTo("d", 20);
         Assert.Equal(S.SearchDiary, Stage);
-        Assert.False(G("Connie"));
+        Assert.False(Named("Connie"));
 
         Go("Distribution", distribution);
-        var piper = C<Interactable>("Piper");
-        Assert.True(piper.Inactive && G("DiaryTrigger") && G("ConnieDummy"));
+        var piper = Part<Interactable>("Piper");
+        Assert.True(piper.Inactive && Named("DiaryTrigger") && Named("ConnieDummy"));
         Interact("a", 20);
         Assert.Same(diary, Player.GetComponent<Collector>().carringItem);
         Assert.Equal(S.GotDiary, Stage);
-        Assert.False(piper.Inactive || G("DiaryTrigger"));
+        Assert.False(piper.Inactive || Named("DiaryTrigger"));
         Hold("e");
         Assert.Equal("I already have a piece of evidence.", Hint);
         Interact("a", 40);

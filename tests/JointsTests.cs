@@ -7,7 +7,7 @@ using static HeartTests;
 public class JointsTests : GameTest
 {
     static JointsAreaState Area => (JointsAreaState)GeneralAreaState.CurrentAreaState;
-    static int Index(string name) => C<Animator>(name).GetInteger("animationIndex");
+    static int Index(string name) => Part<Animator>(name).GetInteger("animationIndex");
     Item valve = GameScenes.CreateItem("Valve", ItemType.Valve), key = GameScenes.CreateItem("Key", ItemType.Key);
     Item water = GameScenes.CreateItem("Water", ItemType.filledBottle);
     DialogState free = Talk("<<changeState Changer>>\n<<changeAnimation Woody>>\n<<triggerAnimation Woody Jump>>\n<<spawnKey AreaState>>", Talk("<<changeState Changer>>"));
@@ -43,7 +43,7 @@ public class JointsTests : GameTest
             (changer.workingSettings, changer.FinalFadeTrigger) = (ScriptableObject.CreateInstance<AmbienceSettings>(), new GameObject("FinalFade"));
             changer.FinalFadeTrigger.AddComponent<BoxCollider2D>().enabled = false;
             (changer.wallDetailsWoodyFree, changer.floorDetailsWoodyFree) = (new GameObject("Wall", typeof(TilemapRenderer)), new GameObject("Floor", typeof(TilemapRenderer)));
-            C<Renderer>("Wall").enabled = C<Renderer>("Floor").enabled = false;
+            Part<Renderer>("Wall").enabled = Part<Renderer>("Floor").enabled = false;
         });
     }
 
@@ -55,7 +55,7 @@ public class JointsTests : GameTest
         var collector = Player.GetComponent<Collector>();
         var pipe = Find<Pipe>();
         Interact("d", 20);
-        Assert.Same(free, C<NPCDialog>("Woody").dialogState);
+        Assert.Same(free, Part<NPCDialog>("Woody").dialogState);
         Assert.True(Area.machinePipeClosed && pipe.turnValve.isPlaying && !pipe.drippingMachine.isPlaying);
         Assert.Equal((1, 1), (Index("Machine"), Index("Sign")));
         Hold("e");
@@ -73,13 +73,13 @@ public class JointsTests : GameTest
         Assert.Equal("It's already full.", Hint);
 
         TalkTo("a", 80);
-        Assert.True(Area.woodyIsFree && C<Renderer>("Wall").enabled && C<Renderer>("Floor").enabled);
+        Assert.True(Area.woodyIsFree && Part<Renderer>("Wall").enabled && Part<Renderer>("Floor").enabled);
         Assert.Same(Find<WoodyStateChange>().workingSettings, Find<PostProcessLighting>().currentSettings);
         Assert.Equal(1, Index("Woody"));
-        Assert.True(C<Animator>("Woody").GetBool("Jump"));
+        Assert.True(Part<Animator>("Woody").GetBool("Jump"));
         Hold("e");
         Hold("enter", 30);
-        Assert.True(Area.woodyIsHealed && C<BoxCollider2D>("FinalFade").enabled);
+        Assert.True(Area.woodyIsHealed && Part<BoxCollider2D>("FinalFade").enabled);
         Assert.Equal(GameState.Room.Joints, GameState.Instance.roomDone);
 
         Go("Cabin", cabin);
@@ -98,10 +98,10 @@ public class JointsTests : GameTest
         Go("Joints", joints);
         Assert.Equal((2, 2), (Index("Machine"), Index("Woody")));
         Assert.True(Find<MachineSetup>().workingMachineSound.isPlaying);
-        Assert.Equal(new Vector3(-2, 3), G("Woody").transform.position);
+        Assert.Equal(new Vector3(-2, 3), Named("Woody").transform.position);
         Interact("d", 40);
         Assert.Null(Player.GetComponent<Collector>().carringItem);
-        Assert.Same(Find<Chair>().brokenChairSprite, C<SpriteRenderer>("Chair").sprite);
+        Assert.Same(Find<Chair>().brokenChairSprite, Part<SpriteRenderer>("Chair").sprite);
     }
 
     [Fact]
@@ -122,10 +122,10 @@ public class JointsTests : GameTest
         Assert.Equal(-56, saw.GetComponent<SpriteRenderer>().sortingOrder);
         saw.TurnBoxColliderOff(0);
         press.TurnBoxColliderOff(0);
-        Assert.False(G("Blade") || G("Plate") || press.GetComponent<BoxCollider2D>().enabled);
+        Assert.False(Named("Blade") || Named("Plate") || press.GetComponent<BoxCollider2D>().enabled);
         saw.TurnBoxColliderOff(1);
         press.TurnBoxColliderOff(1);
-        Assert.True(G("Blade") && G("Plate") && press.GetComponent<BoxCollider2D>().enabled);
+        Assert.True(Named("Blade") && Named("Plate") && press.GetComponent<BoxCollider2D>().enabled);
 
         GameState.Instance.playerPosition = new Vector2(-2, 1);
         Hold("d", 20);
