@@ -25,7 +25,7 @@ namespace UnityEngine
         public static void Frame()
         {
             SceneManager.ProcessPending();
-            foreach (var c in Behaviours()) if (!c.started && c.enabled && c.awoken) { c.started = true; Send(c, "Start"); }
+            foreach (var c in Behaviours()) if (!c.started && c.isActiveAndEnabled && c.awoken) { c.started = true; Send(c, "Start"); }
             ForEach("FixedUpdate");
             Physics2D.Step();
             ForEach("Update");
@@ -65,7 +65,7 @@ namespace UnityEngine
             LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         static void ForEach(string message)
         {
-            foreach (var c in Behaviours()) if (c.enabled && c.started && c) Send(c, message);
+            foreach (var c in Behaviours()) if (c.started && c && c.isActiveAndEnabled) Send(c, message);
         }
 
         internal static IEnumerable<GameObject> Subtree(GameObject go)
