@@ -4,6 +4,7 @@
 // SetStick, Reset) through which the host simulates input. Control paths compare ignoring case.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.InputSystem
 {
@@ -17,8 +18,6 @@ namespace UnityEngine.InputSystem
         public string name;
         public bool isComposite;
         public bool isPartOfComposite;
-
-        public override string ToString() => isPartOfComposite ? name + ":" + path : path;
     }
 
     public class InputAction
@@ -35,8 +34,6 @@ namespace UnityEngine.InputSystem
             }
 
             public InputAction action { get; }
-
-            public object ReadValueAsObject() => value;
 
             public T ReadValue<T>() where T : struct
             {
@@ -170,8 +167,6 @@ namespace UnityEngine.InputSystem
             if (inProgress) canceled?.Invoke(new CallbackContext(this, zero));
         }
 
-        public override string ToString() => name ?? "<unnamed>";
-
         // Forgets state without firing anything (InputSystem.Reset).
         internal void ForgetState()
         {
@@ -252,35 +247,12 @@ namespace UnityEngine.InputSystem
         private static object ZeroLike(object v) => v is Vector2 ? (object)new Vector2(0f, 0f) : v is float ? 0f : null;
     }
 
-    public class InputDevice
-    {
-        public override string ToString() => GetType().Name;
-    }
-
-    public class Keyboard : InputDevice { }
+    public class InputDevice { }
 
     public class Gamepad : InputDevice
     {
         /// <summary>The gamepads currently added (InputSystem.AddDevice).</summary>
-        public static IReadOnlyList<Gamepad> all
-        {
-            get
-            {
-                var list = new List<Gamepad>();
-                foreach (var d in InputSystem.devices)
-                    if (d is Gamepad g) list.Add(g);
-                return list;
-            }
-        }
-
-        public static Gamepad current
-        {
-            get
-            {
-                var list = all;
-                return list.Count > 0 ? list[list.Count - 1] : null;
-            }
-        }
+        public static IReadOnlyList<Gamepad> all => InputSystem.devices.OfType<Gamepad>().ToList();
     }
 
     public static class InputSystem
@@ -290,7 +262,7 @@ namespace UnityEngine.InputSystem
         private static readonly HashSet<string> pressedControls = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, Vector2> sticks = new Dictionary<string, Vector2>(StringComparer.OrdinalIgnoreCase);
 
-        public static IReadOnlyList<InputDevice> devices => deviceList;
+        internal static IReadOnlyList<InputDevice> devices => deviceList;
 
         public static T AddDevice<T>() where T : InputDevice, new()
         {
@@ -325,8 +297,7 @@ namespace UnityEngine.InputSystem
             Notify(path);
         }
 
-        /// <summary>Host-only: whether a control is held.</summary>
-        public static bool IsPressed(string path) => path != null && pressedControls.Contains(path);
+        internal static bool IsPressed(string path) => path != null && pressedControls.Contains(path);
 
         /// <summary>Host-only: removes all devices, lets go of every control and forgets every
         /// enabled action (without firing callbacks).</summary>
