@@ -1,12 +1,9 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>J13: the heal command, healed-only parts and objects kept until Woody is free.</summary>
 public class AreaHealTests : GameTest
 {
-    public static Material Lighting => (Material)typeof(PostProcessLighting).GetField("lightingMaterial", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<PostProcessLighting>());
-
     public static AmbienceSettings Ambience(float shadow, Color light)
     {
         var settings = ScriptableObject.CreateInstance<AmbienceSettings>();
@@ -20,18 +17,8 @@ public class AreaHealTests : GameTest
     {
         var dialog = new GameObject(name).AddComponent<NPCDialog>();
         dialog.transform.position = new Vector3(1, 0);
-        dialog.dialogState = ScriptableObject.CreateInstance<DialogState>();
-        dialog.dialogState.yarnScript = new TextAsset("title: Start\n---\n" + body + "\n===\n") { name = name };
+        dialog.dialogState = Says(body);
         GameScenes.Prompt(dialog);
-    }
-
-    /// <summary>Fades to a scene as a FadeTo trigger does, calling each every frame.</summary>
-    public static void Go(string scene, int index, System.Action each = null)
-    {
-        SceneTransition.Instance.Ready(GameScenes.FadeTo(scene, index, Vector2.zero, GameState.State.Playing));
-        SceneTransition.Instance.StartTransition(Player);
-        for (int i = 0; i < 125; i++, EngineHost.Frame())
-            each?.Invoke();
     }
 
     [Fact]

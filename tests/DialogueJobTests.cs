@@ -36,13 +36,6 @@ public class DialogueJobTests : GameTest
         Hold("enter");
     }
 
-    static void FadeTo(string scene, int index)
-    {
-        SceneTransition.Instance.Ready(GameScenes.FadeTo(scene, index, Vector2.zero, GameState.State.Playing));
-        SceneTransition.Instance.StartTransition(Player);
-        EngineHost.RunSeconds(2.5f);
-    }
-
     [Fact]
     public void GivenItemRunsItsDialogueIsTakenAtTheEndAndTheNewStateOutlastsAReload()
     {
@@ -62,8 +55,8 @@ public class DialogueJobTests : GameTest
         Assert.Equal(1, ended);
         Assert.Same(after, Find<NPCDialog>().dialogState);
 
-        FadeTo("Room", 2);
-        FadeTo("Hut", hut);
+        Go("Room", 2);
+        Go("Hut", hut);
         Assert.Equal("Old Smith", Find<NPCDialog>().npcName);
         Assert.Equal("[E] Old Smith", Find<NPCDialog>().GetComponent<Interactable>().textMesh.text);
         Hold("e");

@@ -49,10 +49,28 @@ public abstract class GameTest
     protected static void EnterRoom(string scene, int buildIndex, Vector2 position = default)
     {
         StartGame();
+        Go(scene, buildIndex, null, position);
+        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>Fades into a scene as a FadeTo trigger does (2.5 s), calling each before every frame.</summary>
+    protected static void Go(string scene, int buildIndex, Action each = null, Vector2 position = default)
+    {
         SceneTransition.Instance.Ready(GameScenes.FadeTo(scene, buildIndex, position, GameState.State.Playing));
         SceneTransition.Instance.StartTransition(Player);
-        EngineHost.RunSeconds(2.5f);
-        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        for (int frame = 0; frame < 125; frame++, EngineHost.Frame())
+            each?.Invoke();
+    }
+
+    /// <summary>The material PostProcessLighting keeps to itself.</summary>
+    protected static Material Lighting => (Material)typeof(PostProcessLighting).GetField("lightingMaterial", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<PostProcessLighting>());
+
+    /// <summary>A dialog state whose Yarn script is one Start node with this body.</summary>
+    protected static DialogState Says(string body)
+    {
+        var state = ScriptableObject.CreateInstance<DialogState>();
+        state.yarnScript = new TextAsset("title: Start\n---\n" + body + "\n===\n");
+        return state;
     }
 
     int builtScenes = 3;

@@ -8,8 +8,7 @@ public class HeartTests : GameTest
 {
     internal static DialogState Talk(string line, DialogState next = null)
     {
-        var state = ScriptableObject.CreateInstance<DialogState>();
-        state.yarnScript = new TextAsset("title: Start\n---\n" + line + "\n===\n");
+        var state = Says(line);
         (state.nextState, state.goToNextAfterFirstTalk) = (next, next != null);
         return state;
     }
@@ -26,13 +25,6 @@ public class HeartTests : GameTest
     }
 
     internal static NPCDialog Npc(string name, float x, DialogState state) { var npc = Make<NPCDialog>(name, x); npc.dialogState = state; return npc; }
-
-    internal static void Go(string scene, int index)
-    {
-        SceneTransition.Instance.Ready(GameScenes.FadeTo(scene, index, Vector2.zero, GameState.State.Playing));
-        SceneTransition.Instance.StartTransition(Player);
-        EngineHost.RunSeconds(2.5f);
-    }
 
     internal static GameObject Named(string name) => GameObject.Find(name);
     internal static T Part<T>(string name) => Named(name).GetComponent<T>();

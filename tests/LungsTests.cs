@@ -10,13 +10,6 @@ using B = LungsAreaState.StoryBeat;
 /// <summary>Helpers for the J18-J20 tests.</summary>
 public abstract class PartsTest : GameTest
 {
-    protected static DialogState Says(string yarn)
-    {
-        var s = ScriptableObject.CreateInstance<DialogState>();
-        s.yarnScript = new TextAsset("title: Start\n---\n" + yarn + "\n===");
-        return s;
-    }
-
     protected static GameObject At(string name, float x, float y = 0)
     {
         var go = new GameObject(name);

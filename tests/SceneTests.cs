@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -60,7 +59,7 @@ public class SceneTests : GameTest
         int yard = AddRoom("Yard", () => new GameObject("Tree"));
         int hall = AddRoom("Hall", () => Trigger(3, GameScenes.FadeTo("Yard", yard, new Vector2(-4, 2), GameState.State.Cutscene)));
         EnterRoom("Hall", hall);
-        var material = (Material)typeof(PostProcessLighting).GetField("lightingMaterial", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<PostProcessLighting>());
+        var material = Lighting;
 
         Hold("d", 25);
         float strongest = 0;
