@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>J13: the heal command, healed-only parts and objects kept until Woody is free.</summary>
 public class AreaHealTests : GameTest
 {
-    public static AmbienceSettings Ambience(float shadow, Color light)
+    internal static AmbienceSettings Ambience(float shadow, Color light)
     {
         var settings = ScriptableObject.CreateInstance<AmbienceSettings>();
         settings.shadowStrength = shadow;
@@ -13,7 +13,7 @@ public class AreaHealTests : GameTest
     }
 
     /// <summary>An NPC beside the origin with a Start node.</summary>
-    public static void Npc(string name, string body)
+    internal static void Npc(string name, string body)
     {
         var dialog = new GameObject(name).AddComponent<NPCDialog>();
         dialog.transform.position = new Vector3(1, 0);
