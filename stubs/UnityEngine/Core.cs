@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float fixedDeltaTime => 0.02f;
         public static float deltaTime => fixedDeltaTime;
-        public static int frameCount { get; internal set; }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -23,7 +22,6 @@ namespace UnityEngine
             Application.Log(text, type);
         }
         public static void Log(object message) => Write(LogType.Log, message?.ToString());
-        public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString());
         public static void LogError(object message) => Write(LogType.Error, message?.ToString());
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.ToString());
     }
@@ -98,13 +96,11 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 
-    public enum KeyCode { None, Space, Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, A, C, D, E, Q, S, W }
+    public enum KeyCode { None, UpArrow, DownArrow, E, Q }
 }
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogError("Assertion failed. " + message); }
-    }
+    /// <summary>The scripts only name the namespace.</summary>
+    public static class Assert { }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
             ProcessDestroys();
             SceneManager.FinishUnloads();
             frame++;
-            Time.frameCount = frame;
             Time.time += Time.deltaTime;
         }
 
@@ -50,7 +49,7 @@ namespace UnityEngine
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); pendingWake = null;
-            frame = 0; Time.time = 0; Time.frameCount = 0;
+            frame = 0; Time.time = 0;
             SceneManager.ResetAll();
             Physics2D.ResetAll();
             Application.ResetAll();

@@ -31,7 +31,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
         public static void Destroy(Object obj, float t = 0) { if (obj) EngineHost.QueueDestroy(obj); }
-        public static void DestroyImmediate(Object obj) { if (obj) EngineHost.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -54,7 +53,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => EngineHost.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineHost.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => EngineHost.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => EngineHost.Clone(original, parent, position, rotation);
     }
 
     public sealed class GameObject : Object
@@ -80,7 +78,6 @@ namespace UnityEngine
         public Scene scene => new Scene(sceneData);
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -117,7 +114,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
         public T[] GetComponents<T>() => components.Where(c => c is T && c).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && c).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             EngineHost.Subtree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -142,7 +138,6 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
         public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
@@ -179,14 +174,6 @@ namespace UnityEngine
             var method = EngineHost.FindMethod(GetType(), methodName, -1);
             var args = method.GetParameters().Length == 0 ? new object[0] : new[] { value };
             return StartCoroutine((IEnumerator)method.Invoke(this, args));
-        }
-        public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(c => c.owner == this);
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            EngineHost.Send(this, methodName);
         }
     }
 
@@ -259,11 +246,7 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += translation;
     }
 
-    public sealed class RectTransform : Transform
-    {
-        public Vector2 sizeDelta { get; set; }
-        public Vector2 anchoredPosition { get; set; }
-    }
+    public sealed class RectTransform : Transform { }
 
     public sealed class Coroutine
     {
@@ -282,14 +265,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { isDone = true; completed?.Invoke(this); }
     }
 }

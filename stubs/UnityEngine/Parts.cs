@@ -15,7 +15,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         float level = 1;
         public float volume { get => level; set => level = Mathf.Clamp01(value); }
-        public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool spatialize { get; set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) => playedOneShots.Add(clip);
         internal override void EngineAwake() { if (playOnAwake && clip != null && enabled) Play(); }
     }
@@ -54,8 +52,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Material material { get; set; }
         public virtual Bounds bounds { get; set; }
     }
 
@@ -64,7 +60,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -87,9 +82,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; } = true;
-        public Color backgroundColor { get; set; }
-        public static Camera main => Object.FindObjectOfType<Camera>();
     }
 
     public class Shader : Object
@@ -106,8 +98,6 @@ namespace UnityEngine
         T Get<T>(string name) => values.TryGetValue(name, out var v) && v is T t ? t : default;
         public void SetFloat(string name, float value) => values[name] = value;
         public float GetFloat(string name) => Get<float>(name);
-        public void SetInt(string name, int value) => values[name] = value;
-        public int GetInt(string name) => Get<int>(name);
         public void SetColor(string name, Color value) => values[name] = value;
         public Color GetColor(string name) => Get<Color>(name);
         public void SetTexture(string name, Texture value) => values[name] = value;
@@ -117,7 +107,6 @@ namespace UnityEngine
     /// <summary>Dispatch does nothing: there is no GPU.</summary>
     public class ComputeShader : Object
     {
-        public int FindKernel(string name) => 0;
         public void SetBuffer(int kernel, string name, ComputeBuffer buffer) { }
         public void SetInt(string name, int value) { }
         public void SetFloat(string name, float value) { }
@@ -128,12 +117,9 @@ namespace UnityEngine
     /// <summary>Reads give zeros.</summary>
     public class ComputeBuffer : IDisposable
     {
-        public int count { get; }
-        public int stride { get; }
-        public ComputeBuffer(int count, int stride) { this.count = count; this.stride = stride; }
+        public ComputeBuffer(int count, int stride) { }
         public void SetData(Array data) { }
         public void GetData(Array data) => Array.Clear(data, 0, data.Length);
-        public void Release() { }
         public void Dispose() { }
     }
 
@@ -157,7 +143,6 @@ namespace UnityEngine
             this.width = width; this.height = height; pixels = new Color[width * height];
         }
         public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
-        public Color[] GetPixels() => (Color[])pixels.Clone();
         public void Apply() { }
     }
 
@@ -196,20 +181,17 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Text : Graphic
     {
         public string text { get; set; } = "";
         public FontStyle fontStyle { get; set; }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
     }
 
     public class ScrollRect : Behaviour

@@ -8,8 +8,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         Vector2? target;
-        public Vector2 velocity { get; set; }
-        public bool isKinematic { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         /// <summary>The body moves there in the next physics step.</summary>
         public void MovePosition(Vector2 position) => target = position;
@@ -27,12 +25,11 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal Vector2 Center => (Vector2)transform.position + new Vector2(offset.x * transform.lossyScale.x, offset.y * transform.lossyScale.y);
         internal virtual Vector2 HalfSize => Vector2.zero;
-        public Bounds bounds => new Bounds(Center, HalfSize * 2);
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
         internal override Vector2 HalfSize => new Vector2(size.x * Mathf.Abs(transform.lossyScale.x), size.y * Mathf.Abs(transform.lossyScale.y)) * 0.5f;
     }
 

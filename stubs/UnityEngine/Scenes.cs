@@ -24,7 +24,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.isLoaded;
         public int handle => data?.handle ?? 0;
-        public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => Roots(data);
         static GameObject[] Roots(SceneData data) =>
             EngineHost.LiveObjects().Where(g => g.sceneData == data && g.transform.parent == null).ToArray();
@@ -44,7 +43,6 @@ namespace UnityEngine.SceneManagement
         static SceneData active, loading, dontDestroy;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount => loaded.Count;
@@ -66,7 +64,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() => new Scene(active);
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name));
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
 
@@ -110,7 +107,6 @@ namespace UnityEngine.SceneManagement
             if (active == data) active = loaded.FirstOrDefault();
             var op = new AsyncOperation();
             pendingUnloads.Add(op);
-            sceneUnloaded?.Invoke(scene);
             return op;
         }
 
@@ -132,14 +128,14 @@ namespace UnityEngine.SceneManagement
                 finally { loading = null; EngineHost.pendingWake = null; }
                 EngineHost.Wake(wake);
                 if (active == null || mode == LoadSceneMode.Single) SetActiveScene(new Scene(data));
-                op.Finish();
+                op.isDone = true;
                 sceneLoaded?.Invoke(new Scene(data), mode);
             }
         }
 
         internal static void FinishUnloads()
         {
-            foreach (var op in pendingUnloads) op.Finish();
+            foreach (var op in pendingUnloads) op.isDone = true;
             pendingUnloads.Clear();
         }
 
@@ -147,7 +143,7 @@ namespace UnityEngine.SceneManagement
         {
             buildList.Clear(); loaded.Clear(); pendingLoads.Clear(); pendingUnloads.Clear();
             active = loading = dontDestroy = null;
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null; activeSceneChanged = null;
         }
     }
 }
