@@ -16,13 +16,6 @@ public class ItemTests : GameTest
         GameScenes.Prompt(thing);
     }
 
-    internal static void FadeTo(string scene, int index)
-    {
-        SceneTransition.Instance.Ready(RoomPartsTests.To(scene, index));
-        SceneTransition.Instance.StartTransition(Player);
-        EngineHost.RunSeconds(2.5f);
-    }
-
     [Fact]
     public void OneItemIsCarriedAndADroppedItemLiesWhereItWasDroppedWhenTheRoomLoadsAgain()
     {
@@ -43,16 +36,16 @@ public class ItemTests : GameTest
         Assert.Equal("I'm already carrying an item... I have to drop [Q] this one first.", Hint);
         Assert.Same(GameScenes.Key, Collector.carringItem);
 
-        FadeTo("Store", store);
+        Go("Store", store);
         Assert.Empty(Lying(GameScenes.Key));
         Hold("q");
         Assert.Null(Collector.carringItem);
         Assert.False(Collector.inventoryImage.enabled);
         Assert.Equal(new Vector3(0, -0.5f), Lying(GameScenes.Key).Single().transform.position);
 
-        FadeTo("Yard", yard);
+        Go("Yard", yard);
         Assert.Empty(Lying(GameScenes.Key));
-        FadeTo("Store", store);
+        Go("Store", store);
         var key = Lying(GameScenes.Key).Single();
         Assert.Equal(new Vector3(0, -0.5f), key.transform.position);
         Assert.Equal("Store", key.gameObject.scene.name);

@@ -35,10 +35,10 @@ public class RoomPartsTests : GameTest
         Assert.Null(collector.carringItem);
         Assert.Equal("[E] Open door", Prompt<SaveDoorState>());
         Assert.True(((JointsAreaState)GeneralAreaState.CurrentAreaState).keyDoorUnlocked);
-        ItemTests.FadeTo("Joints", joints);
+        Go("Joints", joints);
         Assert.True(Open<SaveDoorState>());
 
-        ItemTests.FadeTo("Lungs", lungs);
+        Go("Lungs", lungs);
         collector.PickUp(GameScenes.Key);
         Hold("e");
         Assert.True(Open<GrateSave>());
@@ -47,7 +47,7 @@ public class RoomPartsTests : GameTest
         Hold("a", 20);
         Hold("d", 20);
         Assert.False(Find<GrateSave>().GetComponent<Interactable>().hint.activeSelf);
-        ItemTests.FadeTo("Lungs", lungs);
+        Go("Lungs", lungs);
         Assert.True(Open<GrateSave>());
         Assert.Empty(errors);
     }
