@@ -94,7 +94,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (needed != null && GetComponent(needed) == null)
-                        AddComponent(needed.IsAbstract ? (needed == typeof(Collider2D) ? typeof(BoxCollider2D) : needed) : needed);
+                        AddComponent(needed == typeof(Collider2D) ? typeof(BoxCollider2D) : needed);
             var component = (Component)Activator.CreateInstance(type);
             component.owner = this;
             if (component is Transform t && components.Count > 0)
