@@ -54,13 +54,13 @@ public class InputTests : GameTest
         InputSystem.Press("<Keyboard>/d");
         InputSystem.Press("<Keyboard>/w");
         EngineHost.RunFrames(10);
-        Assert.Equal(new Vector3(0.707f, -2.293f), Player.transform.position, new Near3());
+        Assert.Equal(new Vector3(0.636f, -2.364f), Player.transform.position, new Near3());
         Assert.Equal(0.707f, animator.GetFloat("Horizontal"), 3);
         Assert.Equal(0.707f, animator.GetFloat("Vertical"), 3);
         Assert.NotEmpty(Player.GetComponents<AudioSource>()[1].playedOneShots);
         InputSystem.Release("<Keyboard>/w");
         InputSystem.Release("<Keyboard>/d");
-        EngineHost.Frame();
+        EngineHost.RunFrames(2);
         Assert.Equal(0, animator.GetFloat("Horizontal"));
 
         foreach (var state in new[] { GameState.State.Dialog, GameState.State.MainMenu })

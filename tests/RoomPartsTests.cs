@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J8: saved doors, grate, lever, slot; J9: heart exit and safety switch.</summary>
+/// <summary>J8: saved doors, grate, lever, slot; J9: heart exit and the safety switch in the lungs finale.</summary>
 public class RoomPartsTests : GameTest
 {
     internal static T Put<T>(float x) where T : Component
@@ -87,9 +87,13 @@ public class RoomPartsTests : GameTest
     }
 
     [Fact]
-    public void HeartExitWaitsUntilDoneAndTheSafetySwitchEndsTheArea()
+    public void HeartExitWaitsUntilDoneAndTheSafetySwitchEndsTheLungsFinaleShake()
     {
-        int yard = AddRoom("Yard", () => Put<SafetySwitch>(1).info = To("Room", 2));
+        int yard = AddRoom("Yard", () =>
+        {
+            new GameObject("AreaState").AddComponent<LungsAreaState>().currentStoryBeat = LungsAreaState.StoryBeat.Finale;
+            Put<SafetySwitch>(1).info = To("Room", 2);
+        });
         int heart = Room<HeartAreaState>("Heart", () => Put<Exit>(1).info = To("Yard", yard));
         EnterRoom("Heart", heart);
         Hold("e");
@@ -102,13 +106,17 @@ public class RoomPartsTests : GameTest
         EngineHost.RunSeconds(2.5f);
         Assert.Equal("Yard", SceneManager.GetActiveScene().name);
 
-        CameraFollow.Instance.shaking = true;
+        var camera = CameraFollow.Instance;
+        Assert.True(camera.shaking);
         Hold("e");
-        Assert.False(area);
+        Assert.False(Find<LungsAreaState>());
         Assert.True(GameState.Instance.finalRoomOpen);
-        Assert.False(CameraFollow.Instance.shaking);
         EngineHost.RunSeconds(2.5f);
         Assert.Equal("Room", SceneManager.GetActiveScene().name);
+        var still = camera.transform.position;
+        EngineHost.RunFrames(10);
+        Assert.False(camera.shaking);
+        Assert.Equal(still, camera.transform.position, new Near3());
         Assert.Empty(errors);
     }
 }

@@ -91,7 +91,7 @@ public class SoundTests : GameTest
         var source = Find<FilterSFX>().source;
         Assert.Equal((broken, 1f, true), (source.clip, source.volume, source.isPlaying));
         Hold("d", 10);
-        Assert.Equal(0.875f, source.volume, 2);
+        Assert.Equal(1 - (2.9f * 2.9f - 8) / 8, source.volume, 3);
 
         LungsAreaState.Instance.currentStoryBeat = LungsAreaState.StoryBeat.Finale;
         Go("Vent", vent);

@@ -28,6 +28,7 @@ namespace UnityEngine
             foreach (var c in Behaviours()) if (!c.started && c.isActiveAndEnabled && c.awoken) { c.started = true; Send(c, "Start"); }
             ForEach("FixedUpdate");
             Physics2D.Step();
+            InputSystem.InputSystem.Update();
             ForEach("Update");
             StepCoroutines(false);
             ForEach("LateUpdate");

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Input System package, written for this project from the game's own callers.
 // It covers actions with plain and composite bindings ("2DVector", "1DAxis"), the started /
 // performed / canceled callbacks, devices (Gamepad.all), and host-only members (Press, Release,
-// SetStick, Reset) through which the host simulates input. Control paths compare ignoring case.
+// SetStick, Reset) through which the host simulates input; the host's changes reach the actions at the
+// next frame's input update. Control paths compare ignoring case.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -261,6 +262,7 @@ namespace UnityEngine.InputSystem
         private static readonly List<InputAction> enabledActions = new List<InputAction>();
         private static readonly HashSet<string> pressedControls = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, Vector2> sticks = new Dictionary<string, Vector2>(StringComparer.OrdinalIgnoreCase);
+        private static readonly List<Action> queued = new List<Action>();
 
         internal static IReadOnlyList<InputDevice> devices => deviceList;
 
@@ -275,19 +277,24 @@ namespace UnityEngine.InputSystem
 
         /// <summary>Host-only: presses a control such as "&lt;Keyboard&gt;/e" or "&lt;Gamepad&gt;/buttonSouth".
         /// Pressing a control already held does nothing.</summary>
-        public static void Press(string path)
-        {
-            if (pressedControls.Add(path)) Notify(path);
-        }
+        public static void Press(string path) => queued.Add(() => { if (pressedControls.Add(path)) Notify(path); });
 
         /// <summary>Host-only: releases a control; releasing one not held does nothing.</summary>
-        public static void Release(string path)
-        {
-            if (pressedControls.Remove(path)) Notify(path);
-        }
+        public static void Release(string path) => queued.Add(() => { if (pressedControls.Remove(path)) Notify(path); });
 
         /// <summary>Host-only: sets a stick such as "&lt;Gamepad&gt;/leftStick" (zero to let it go).</summary>
-        public static void SetStick(string path, Vector2 value)
+        public static void SetStick(string path, Vector2 value) => queued.Add(() => ApplyStick(path, value));
+
+        /// <summary>Delivers the host's changes in the order made, as Unity's input update does once a
+        /// frame, after the fixed updates and before Update.</summary>
+        internal static void Update()
+        {
+            var changes = queued.ToArray();
+            queued.Clear();
+            foreach (var change in changes) change();
+        }
+
+        private static void ApplyStick(string path, Vector2 value)
         {
             bool had = sticks.TryGetValue(path, out var old);
             if (had && old.x == value.x && old.y == value.y) return;
@@ -305,6 +312,7 @@ namespace UnityEngine.InputSystem
         {
             foreach (var a in enabledActions) a.ForgetState();
             enabledActions.Clear();
+            queued.Clear();
             deviceList.Clear();
             pressedControls.Clear();
             sticks.Clear();
