@@ -153,6 +153,8 @@ public static class GameScenes
         new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
         var menu = new GameObject("IngameMenu").AddComponent<IngameMenuActions>();
         menu.IngameMenuUI = Child(ui, "IngameMenuUI");
+        var list = menu.IngameMenuUI.AddComponent<MenuList>();
+        list.items = new[] { MenuItem(list, "Resume", menu.Resume), MenuItem(list, "Save", menu.SaveGame), MenuItem(list, "Main Menu", menu.GoToMainMenu) };
         menu.IngameMenuUI.SetActive(false);
     }
 

@@ -7,7 +7,7 @@ using Xunit;
 public class IngameMenuTests : GameTest
 {
     [Fact]
-    public void EscapePausesAndResumesAndGoToMainMenuFadesToTheMainMenu()
+    public void EscapePausesAndResumesAndTheMenuSavesAndFadesToTheMainMenu()
     {
         EnterRoom("Room", 2);
         var menu = Find<IngameMenuActions>();
@@ -26,10 +26,12 @@ public class IngameMenuTests : GameTest
         Assert.Equal(GameState.State.Playing, GameState.Instance.currentState);
 
         Hold("escape");
-        menu.SaveGame();
+        Hold("down");
+        Hold("enter");
         Assert.Contains("You successfully saved the game!", logs);
         CameraFollow.Instance.shaking = true;
-        menu.GoToMainMenu();
+        Hold("down");
+        Hold("enter");
         Assert.False(menu.IngameMenuUI.activeSelf || CameraFollow.Instance.shaking);
         EngineHost.RunSeconds(2.5f);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
