@@ -93,8 +93,8 @@ public class DialogSystem : DialogueUIBehaviour
         // movement stops.
         inputActions.Menu.Navigation.performed += ctx => navigation = ctx.ReadValue<float>();
 
-        // action holds true while the button is pressed, and that one flag both skips typing and
-        // confirms lines and options.
+        // action is set by a press and used once: by a skip, or to confirm a line or an option.
+        // A press that is let go before anything uses it is dropped.
         inputActions.Menu.Action.started += ctx => action = true;
 
         inputActions.Menu.Action.canceled += ctx => action = false;
@@ -249,7 +249,7 @@ public class DialogSystem : DialogueUIBehaviour
                         curTag = curTag.Replace(">", "");
                         // Tag attributes are dropped for the closing tag, for example <color=red>
                         // gives </color>.
-                        curTag = curTag.Split(' ')[0];
+                        curTag = curTag.Split(' ', '=')[0];
                         endTag = "</" + curTag + ">";
                         stringBuilder.Append(endTag);
                         inTag = true;
@@ -291,6 +291,7 @@ public class DialogSystem : DialogueUIBehaviour
                     if (action && allowSkip)
                     {
                         skip = true;
+                        action = false;
                     }
                 }
 
@@ -311,13 +312,13 @@ public class DialogSystem : DialogueUIBehaviour
 
         StartCoroutine(WaitForInput());
 
-        // Holding the button from the skip also confirms the line, unless it is released before
-        // typing ends.
+        // A press used by the skip does not confirm the line; that takes a new press.
         while (!action)
         {
             yield return null;
         }
 
+        action = false;
         waitingForInput = false;
     }
 
@@ -337,6 +338,7 @@ public class DialogSystem : DialogueUIBehaviour
         {
             yield return OptionInteraction();
         }
+        action = false;
 
 
         for (int i = 0; i < dialogOptions.Count; i++)

@@ -37,7 +37,7 @@ public class DistributionRoom : MonoBehaviour {
         if (area.AreaState > HeartAreaState.State.SearchingConnie) {
             piper.GetComponent<NPCDialog>().npcName = "Piper";
             // Close runs before Lock so the door is never left open once the search for Connie has
-            // started.
+            // started; at Done it is opened again below, as OnSpoken left it.
             exit.Close();
             exit.Lock();
         }
@@ -52,6 +52,8 @@ public class DistributionRoom : MonoBehaviour {
         }
         if (area.AreaState == HeartAreaState.State.Done) {
             piper.SetDialogState(togetherDialogState);
+            exit.Open();
+            exit.canBeClosed = false;
         }
         if (area.AreaState >= HeartAreaState.State.PipePuzzleSolved) {
             // Connie fixed the pipe puzzle by herself.

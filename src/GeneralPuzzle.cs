@@ -49,13 +49,17 @@ public class GeneralPuzzle : MonoBehaviour, IAction
                 currentDirection = 0;
             }
             
-            // Rotating away from the wanted direction does not clear isSolved, and the main puzzle
-            // is checked only on a match.
+            // Rotating away from the wanted direction clears isSolved; the main puzzle is checked
+            // only on a match.
             if (currentDirection == wantedDirection)
             {
                isSolved = true;
                mainPuzzle.CalculateCircuitPuzzle();
                Debug.Log("Puzzle Solved");
+            }
+            else
+            {
+               isSolved = false;
             }
             GetComponent<SpriteRenderer>().sprite = sprites[currentDirection];
 

@@ -149,9 +149,12 @@ public class BrainTests : PartsTest
         Assert.True(main.alarmAudio.isPlaying && Cam.shaking);
         Assert.Same(red, PostProcessLighting.Instance.currentSettings);
         Hold("d", 20);
-        E();
+        E(); E();
         Hold("d", 20);
         E();
+        Assert.NotEqual("A", Hint);
+        Hold("a", 20);
+        E(); E(); E();
         Assert.Equal("A", Hint);
         Assert.False(main.allPuzzles[0].Execute(Player));
         RunSeconds(0.5f);

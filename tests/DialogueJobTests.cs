@@ -112,9 +112,9 @@ public class DialogueJobTests : GameTest
     }
 
     [Fact]
-    public void ActionKeySkipsTypingOnlyWhenAllowedLogIsKeptOrClearedAndOptionsWrap()
+    public void ActionKeySkipsTypingOnlyWhenAllowedEachPressActsOnceTagsCloseLogIsKeptOrClearedAndOptionsWrap()
     {
-        EnterRoom("Hut", Hut(State("title: Start\n---\nWait for it.\nSkip this long line.\n[[Left|Left]]\n[[Right|Right]]\n[[Back|Left]]\n===\ntitle: Right\n---\nRight.\nBye.\n===")));
+        EnterRoom("Hut", Hut(State("title: Start\n---\nWait for it.\nSkip [color=red]this long[/color] line.\n[[Left|Left]]\n[[Right|Right]]\n[[Back|Left]]\n===\ntitle: Right\n---\nRight.\nBye.\n===")));
         var system = Find<DialogSystem>();
         Hold("e");
         EngineHost.RunSeconds(0.2f);
@@ -123,8 +123,12 @@ public class DialogueJobTests : GameTest
         Read();
         system.allowSkip = true;
         EngineHost.RunSeconds(0.2f);
+        Hold("enter", 10);
+        const string skipped = "Wait for it.\nSkip <color=red>this long</color> line.\n";
+        Assert.Equal(skipped, Text);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(0, system.dialogOptionTransform.childCount);
         Hold("enter");
-        Assert.Equal("Wait for it.\nSkip this long line.\n", Text);
 
         EngineHost.RunSeconds(0.5f);
         var options = system.dialogOptionTransform.GetComponentsInChildren<DialogOption>();
@@ -135,12 +139,11 @@ public class DialogueJobTests : GameTest
             Assert.Equal(selected, Array.FindIndex(options, option => option.selected));
         }
         Assert.Equal(">", options[1].selectionIndicator.text);
-        Hold("enter");
-        EngineHost.RunSeconds(0.3f);
-        Assert.Equal("Wait for it.\nSkip this long line.\n\n<b>> Right</b>\n\nRight.\n", Text);
+        system.allowSkip = false;
+        Hold("enter", 30);
+        Assert.Equal(skipped + "\n<b>> Right</b>\n\nRight.\n", Text);
         system.keepText = false;
-        Hold("enter");
-        EngineHost.RunSeconds(0.5f);
+        Hold("enter", 30);
         Assert.Equal("Bye.\n", Text);
     }
 }

@@ -141,6 +141,10 @@ public class HeartTests : GameTest
         TalkTo("d", 20);
         Assert.Equal(S.Done, Stage);
         Assert.Same(Find<Door>().doorOpened, Look("ExitDoor"));
+        Go("Burner", burner);
+        Go("Distribution", distribution);
+        Assert.Same(Find<Door>().doorOpened, Look("ExitDoor"));
+        Assert.False(Find<Door>().Close());
         Assert.Empty(errors);
     }
 }
