@@ -59,6 +59,8 @@ public class AmbientSound: Singleton<AmbientSound> {
 
 	public void FadeOut() {
 		if(ambienceAudioSource.isPlaying) {
+			// A fade-in still running would undo the fade-out each frame, so it stops here.
+			StopAllCoroutines();
 			StartCoroutine(DoFadeOut());
 		}
 		else if(fadeInNextClip) {

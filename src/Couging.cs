@@ -25,8 +25,11 @@ public class Couging : StateMachineBehaviour
     canCough = false;
   }
 
-  public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+  public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
   {
+    // Start never runs on a state machine behaviour, so the audio source is taken here.
+    if (audioSource == null)
+      audioSource = animator.gameObject.GetComponent<AudioSource>();
     Coughtrigger++;
     if (Coughtrigger >= intervalOfCough)
     {
@@ -37,7 +40,7 @@ public class Couging : StateMachineBehaviour
     }
   }
 
-  public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+  public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
   {
     if (canCough == true)
     {

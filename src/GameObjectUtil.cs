@@ -23,9 +23,10 @@ public class GameObjectUtil
       }
     }
 
-    var positionId = (int)(gameObject.transform.position.sqrMagnitude * 1000000);
-    // For example, "ab" at (1,0,0) gives 97-98 = -1, plus 1000000 * 0.5, so 499999.
-    id += (int)(positionId * 0.5);
+    var positionId = (long)(gameObject.transform.position.sqrMagnitude * 1000000);
+    // For example, "ab" at (1,0,0) gives 97-98 = -1, plus 1000000 * 0.5, so 499999. Far from the
+    // origin the half wraps around instead of stopping at the largest int.
+    id += (int)(long)(positionId * 0.5);
 
     return id;
   }

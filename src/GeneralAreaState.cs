@@ -134,10 +134,13 @@ public abstract class GeneralAreaState : MonoBehaviour
   /// </summary>
   void Awake()
   {
-    // Only a duplicate of the same concrete type is destroyed. A different area type takes over
-    // currentAreaState, and the older object stays alive.
-    if (currentAreaState != null && currentAreaState.GetType() == this.GetType())
+    // A duplicate of a concrete type that already has a survivor is destroyed, and that survivor is
+    // current again. A different area type takes over currentAreaState, and the older object stays
+    // alive.
+    GeneralAreaState survivor = System.Array.Find(FindObjectsOfType<GeneralAreaState>(), state => state != this && state.GetType() == this.GetType());
+    if (survivor != null)
     {
+      currentAreaState = survivor;
       Destroy(gameObject);
     }
     else

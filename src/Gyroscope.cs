@@ -52,7 +52,7 @@ public class Gyroscope : MonoBehaviour, IAction
             return false;
         }
 
-        if (ringOrder[ringIndex] == collector.carringItem)
+        if (ringIndex < ringOrder.Count && ringOrder[ringIndex] == collector.carringItem)
         {
             GetComponent<BoxCollider2D>().size = new Vector2(2.7f, 0.9f);
 

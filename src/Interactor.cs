@@ -37,6 +37,10 @@ public class Interactor : MonoBehaviour
   private void Awake()
   {
     inputActions = new InputMaster();
+    // The player is optional: without it, distances are measured from this object, which should
+    // be the player.
+    if (player == null)
+      player = gameObject;
 
     inputActions.Player.Interact.performed += (ctx) => Interact();
   }

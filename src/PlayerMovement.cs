@@ -22,8 +22,8 @@ public class PlayerMovement : MonoBehaviour
 
     inputActions.Player.Move.performed += (ctx) =>
     {
-      // Prevent reading when transitioning
-      if (Singleton<GameState>.Instance.currentState == GameState.State.Playing)
+      // Prevent reading when transitioning; a release always stops the player
+      if (Singleton<GameState>.Instance.currentState == GameState.State.Playing || ctx.ReadValue<Vector2>() == Vector2.zero)
         movement = ctx.ReadValue<Vector2>();
     };
 

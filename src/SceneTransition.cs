@@ -23,6 +23,10 @@ public class SceneTransition : Singleton<SceneTransition>
 
         switch (currentTransitionInfo.type)
         {
+            case SceneTransitionType.Local:
+                transitionee.transform.position = currentTransitionInfo.newPlayerPosition;
+                Singleton<GameState>.Instance.currentState = GameState.State.Playing;
+                break;
             case SceneTransitionType.MoveTo:
                 PlayerMovement pm = transitionee.GetComponent<PlayerMovement>();
                 // The coroutine is started by name, so renaming MoveToCoroutine or FadeToCoroutine

@@ -28,6 +28,12 @@ public class SoundManager : Singleton<SoundManager>
 
   public void PlayOneShot(AudioClip audioClip)
   {
+    // Initializes lazily in case this is called before Start.
+    if (audioSource == null)
+    {
+      Initialize();
+    }
+
     audioSource.PlayOneShot(audioClip);
   }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,6 +23,11 @@ public class AreaStateTests : GameTest
         EngineHost.RunFrames(2);
         Assert.IsType<TestAreaState>(GeneralAreaState.CurrentAreaState);
         Assert.True(first);
+
+        SceneManager.LoadScene(again, LoadSceneMode.Additive);
+        EngineHost.RunFrames(2);
+        Assert.Same(first, GeneralAreaState.CurrentAreaState);
+        Assert.Single(Object.FindObjectsOfType<MainAreaState>());
     }
 
     [Fact]
@@ -30,11 +36,15 @@ public class AreaStateTests : GameTest
         int room = AddRoom("Store", () =>
         {
             new GameObject("AreaState").AddComponent<MainAreaState>();
-            var crate = new GameObject("Crate");
-            crate.transform.position = new Vector3(2, 2);
-            crate.AddComponent<PositionWatcher>();
+            foreach (var (name, x) in new[] { ("Crate", 2f), ("Rock", 50f), ("Rock", 60f) })
+            {
+                var crate = new GameObject(name);
+                crate.transform.position = new Vector3(x, 2);
+                crate.AddComponent<PositionWatcher>();
+            }
         });
         EnterRoom("Store", room);
+        Assert.Equal(new[] { 2f, 50f, 60f }, Object.FindObjectsOfType<PositionWatcher>().Select(w => w.transform.position.x));
         GameObject.Find("Crate").transform.position = new Vector3(5, 1);
 
         SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene());

@@ -101,6 +101,10 @@ public class BrainTests : PartsTest
         Assert.Equal("s2", SpriteOf(g.upperSpriteObject.transform));
         Assert.Equal("Done", Hint);
         Assert.True(g.sceneTransitionTrigger.activeSelf && g.machineSpinning.isPlaying && GameState.Instance.finalRoomOpen);
+        Find<Monologue>().Hide();
+        hands.PickUp(rings[0]);
+        E();
+        Assert.Equal("Done", Hint);
 
         Go(entrance);
         Assert.Equal("llol", Doors);

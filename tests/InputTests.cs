@@ -63,6 +63,15 @@ public class InputTests : GameTest
         EngineHost.RunFrames(2);
         Assert.Equal(0, animator.GetFloat("Horizontal"));
 
+        InputSystem.Press("<Keyboard>/d");
+        EngineHost.RunFrames(5);
+        Hold("escape");
+        InputSystem.Release("<Keyboard>/d");
+        Hold("escape", 2);
+        var stopped = Player.transform.position;
+        EngineHost.RunFrames(5);
+        Assert.Equal(stopped, Player.transform.position);
+
         foreach (var state in new[] { GameState.State.Dialog, GameState.State.MainMenu })
         {
             GameState.Instance.currentState = state;
@@ -99,6 +108,13 @@ public class InputTests : GameTest
         Assert.Equal(LeverState.OFF, near.GetComponent<Lever>().state);
         Assert.Equal(LeverState.ON, far.GetComponent<Lever>().state);
         Assert.Equal("[A] Turn on", near.textMesh.text);
+
+        var reach = new GameObject("Reach", typeof(Rigidbody2D)).AddComponent<CircleCollider2D>();
+        (reach.isTrigger, reach.transform.position) = (true, far.transform.position);
+        var alone = reach.gameObject.AddComponent<Interactor>();
+        alone.interactorCollider = reach;
+        EngineHost.RunFrames(2);
+        Assert.Same(far, alone.aimingInteractable);
     }
 
     [Fact]

@@ -54,6 +54,19 @@ public class SceneTests : GameTest
     }
 
     [Fact]
+    public void LocalTriggerPutsThePlayerAtItsOffsetInTheSameScene()
+    {
+        int hall = AddRoom("Hall", () => Trigger(3, new SceneTransitionInfo { type = SceneTransitionType.Local, newPlayerPosition = new Vector2(0, 4) }));
+        EnterRoom("Hall", hall);
+
+        Hold("d", 25);
+        Assert.Equal(GameState.State.Playing, GameState.Instance.currentState);
+        Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        Assert.Equal(4, Player.transform.position.y);
+        Assert.InRange(Player.transform.position.x, 3, 3.5f);
+    }
+
+    [Fact]
     public void FadeToTriggerFadesOutAndInAndLandsInItsState()
     {
         int yard = AddRoom("Yard", () => new GameObject("Tree"));

@@ -11,7 +11,11 @@ public class SoundTests : GameTest
     [Fact]
     public void DoorSoundsLoadOnceAndEachCallForAnUnknownNameLogs()
     {
+        var early = new AudioClip();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Static") SoundManager.Instance.PlayOneShot(early); };
         EnterRoom("Room", 2);
+        Assert.Same(early, Assert.Single(Sounds.playedOneShots));
+        Sounds.playedOneShots.Clear();
         Hold("d", 48);
         Hold("e");
         Hold("e");
@@ -44,6 +48,13 @@ public class SoundTests : GameTest
 
         Go("Hall", hall, () => Assert.Equal(1f, source.volume));
         Assert.True(source.isPlaying);
+
+        AmbientSound.Instance.PlayAmbiance(drip);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Same(drip, source.clip);
+        AmbientSound.Instance.PlayAmbiance(wind);
+        EngineHost.RunSeconds(2.5f);
+        Assert.Equal((wind, 1f), (source.clip, source.volume));
     }
 
     [Fact]

@@ -175,6 +175,7 @@ namespace UnityEngine
             var args = method.GetParameters().Length == 0 ? new object[0] : new[] { value };
             return StartCoroutine((IEnumerator)method.Invoke(this, args));
         }
+        public void StopAllCoroutines() => EngineHost.StopCoroutines(r => r.owner == this);
     }
 
     public class ScriptableObject : Object

@@ -46,7 +46,12 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo { }
 
-    public class StateMachineBehaviour : ScriptableObject { }
+    /// <summary>The animator's state callbacks; this stand-in has no state machine that calls them.</summary>
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
 
     public class Renderer : Component
     {
