@@ -8,7 +8,7 @@ public class ChangeInteractionRadius : MonoBehaviour
   public float radius = 1f;
 
   /// <summary>
-  /// Only one interactor is tracked at a time. A later entry overwrites the stored one.
+  /// Only one interactor is tracked at a time. A later interactor's entry overwrites the stored one.
   /// </summary>
   private Collider2D triggerCollider;
   private Interactor interactor;
@@ -16,11 +16,11 @@ public class ChangeInteractionRadius : MonoBehaviour
 
   private void OnTriggerEnter2D(Collider2D collision)
   {
+    if (collision.GetComponent<Interactor>() == null)
+      return;
+
     triggerCollider = collision;
     interactor = collision.GetComponent<Interactor>();
-
-    if (interactor == null)
-      return;
 
     // The original radius is saved so exit can put it back.
     storedRadius = interactor.interactorCollider.radius;

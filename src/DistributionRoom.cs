@@ -34,7 +34,7 @@ public class DistributionRoom : MonoBehaviour {
         if (area.AreaState <= HeartAreaState.State.FirstTimeDistribution) {
             piper.GetComponent<NPCDialog>().Execute(player);
         }
-        if (area.AreaState > HeartAreaState.State.SearchingConnie) {
+        if (area.AreaState >= HeartAreaState.State.SearchingConnie) {
             piper.GetComponent<NPCDialog>().npcName = "Piper";
             // Close runs before Lock so the door is never left open once the search for Connie has
             // started; at Done it is opened again below, as OnSpoken left it.

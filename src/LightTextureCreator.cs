@@ -121,9 +121,9 @@ public class LightTextureCreator : MonoBehaviour
     }
 
     /// <summary>
-    /// Buffers are released only on quit.
+    /// Buffers are released when the camera goes, by a scene change or on quit.
     /// </summary>
-    private void OnApplicationQuit()
+    private void OnDestroy()
     {
         DisposeBuffers();
     }

@@ -39,8 +39,10 @@ public class NPCDialog : MonoBehaviour, IAction, IDynamicInteraction
             dialogSystem = FindObjectOfType<NPCDialogSystem>();
         }
 
-        // The handler subscribes on every call and unsubscribes once in the completion handler, so
-        // each started dialog is paired with one completion.
+        // The handler subscribes on every call, dropping any subscription left by a dialog that never
+        // started, and unsubscribes in the completion handler, so each started dialog is paired with
+        // one completion.
+        dialogSystem.dialogSystem.DialogCompleted -= DialogSystem_DialogCompleted;
         dialogSystem.dialogSystem.DialogCompleted += DialogSystem_DialogCompleted;
 
         collector = interactor.GetComponent<Collector>();

@@ -64,8 +64,7 @@ public class Pipe : MonoBehaviour, IAction, IDynamicInteraction
     public void HintTalkToToni() {
         if ((GeneralAreaState.CurrentAreaState as JointsAreaState).woodyIsHealed == true) {
             Singleton<GameState>.Instance.roomDone = GameState.Room.Joints;
-            Singleton<Monologue>.Instance.duration = 5f;
-            Singleton<Monologue>.Instance.ShowHint("Now that this Ex-Pirate is doing his job again, I should talk to Toni.");
+            Singleton<Monologue>.Instance.ShowHint("Now that this Ex-Pirate is doing his job again, I should talk to Toni.", 5f);
 
             titanStandUpSound.Play();
             completedRoomSound.Play();

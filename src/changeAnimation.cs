@@ -24,7 +24,7 @@ public class changeAnimation : MonoBehaviour
     [YarnCommand("triggerAnimation")]
     public void TriggerAnimation(string[] argument)
     {
-        var trigger = argument[0].Trim();
+        var trigger = argument.Length > 0 ? argument[0].Trim() : string.Empty;
         // Trim keeps a whitespace-only argument from being used as a trigger name.
         if (trigger == string.Empty)
         {

@@ -10,7 +10,7 @@ public class changePicture : MonoBehaviour
 
     public void ChangePicture(string[] argument)
     {
-        string picture = argument[0].Trim();
+        string picture = argument.Length > 0 ? argument[0].Trim() : string.Empty;
         if (picture == string.Empty)
         {
             Debug.LogError("changePicture Command needs an argument which specifies the picture");
