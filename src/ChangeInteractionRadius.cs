@@ -16,11 +16,12 @@ public class ChangeInteractionRadius : MonoBehaviour
 
   private void OnTriggerEnter2D(Collider2D collision)
   {
-    if (collision.GetComponent<Interactor>() == null)
+    Interactor entering = collision.GetComponent<Interactor>();
+    if (entering == null)
       return;
 
     triggerCollider = collision;
-    interactor = collision.GetComponent<Interactor>();
+    interactor = entering;
 
     // The original radius is saved so exit can put it back.
     storedRadius = interactor.interactorCollider.radius;
