@@ -11,15 +11,15 @@ public class MainRoomManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Room order is compared by numeric value: 0 means nothing done yet, and higher values
+        // Room order is compared by enum order: Nothing means nothing done yet, and later values
         // mean later rooms are finished.
-        GameState.Room RoomState = Singleton<GameState>.Instance.roomDone;
+        GameState.Room roomState = Singleton<GameState>.Instance.roomDone;
 
-        if ((int)RoomState == 0)
+        if (roomState == GameState.Room.Nothing)
         {
             HeartDoor.Unlock();
         }
-        else if ((int)RoomState > 0)
+        else if (roomState > GameState.Room.Nothing)
         {
             HeartDoor.Lock();
             HeartDoor.lockedText = "I already fixed Toni's heart";
@@ -27,14 +27,14 @@ public class MainRoomManager : MonoBehaviour
         }
         // Only the state just after Heart unlocks the joint door. Any later state locks it and
         // shows the lung sprite.
-        switch(RoomState)
+        switch(roomState)
         {
             case GameState.Room.Heart:
                 JointDoor.Unlock();
                 break;
 
             default:
-                if ((int)RoomState>1)
+                if (roomState > GameState.Room.Heart)
                 {
                     JointDoor.Lock();
                     JointDoor.lockedText = "I already fixed Toni's knee";
@@ -43,7 +43,7 @@ public class MainRoomManager : MonoBehaviour
                 break;
         }
         // The lung door unlocks only while Joints is the most recent room done.
-        switch(RoomState)
+        switch(roomState)
         {
             case GameState.Room.Joints:
                 LungDoor.Unlock();
