@@ -24,18 +24,15 @@ public class GameInitializer : MonoBehaviour
     /// Runs after every scene load. Only root objects are searched, and the first one tagged Player
     /// is moved to the origin.
     /// </summary>
-    private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        GameObject go;
         foreach (GameObject gameObject in scene.GetRootGameObjects())
         {
             if(gameObject.tag == "Player")
             {
-                go = gameObject;
-                go.transform.position = Vector3.zero;
+                gameObject.transform.position = Vector3.zero;
                 break;
             }
         }
-        return;
     }
 }

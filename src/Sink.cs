@@ -65,7 +65,6 @@ public class Sink : MonoBehaviour, IAction, IDynamicInteraction
         // bottle.
         if (collector.carringItem.itemType != itemType && !waterFlows)
         {
-            Item carriedItem = interactor.GetComponent<Collector>().carringItem;
             Singleton<Monologue>.Instance.ShowHint("It's broken. Maybe I can fix it somehow.");
             return false;
         }

@@ -5,8 +5,7 @@ public class StopCameraShake : MonoBehaviour
     void Start()
     {
         // Fails when there is no CameraFollow in the loaded scenes.
-        CameraFollow Cf = FindObjectOfType<CameraFollow>();
-        Cf.shaking = false;
+        FindObjectOfType<CameraFollow>().shaking = false;
         
     }
 }
