@@ -30,17 +30,17 @@ public class CutsceneTester : MonoBehaviour
         SceneManager.LoadScene("Static", LoadSceneMode.Additive);
     }
 
-    private void SceneManager_activeSceneChanged(Scene arg0, Scene arg1)
+    private void SceneManager_activeSceneChanged(Scene previousScene, Scene newScene)
     {
         //make the sure the static is not active
-        if(arg1 != gameObject.scene)
+        if(newScene != gameObject.scene)
         {
             //set this to active
             SceneManager.SetActiveScene(gameObject.scene);
         }
     }
 
-    private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
         StartCoroutine(StartTransition());
     }

@@ -8,7 +8,7 @@ public class Push : MonoBehaviour
     public void PushBack(string argument)
     {
         // Throws on a non-integer argument. A positive value moves the object left along x.
-        int d = int.Parse(argument.Trim());
-        transform.position -= new Vector3(d, 0);
+        int distance = int.Parse(argument.Trim());
+        transform.position -= new Vector3(distance, 0);
     }
 }

@@ -55,23 +55,23 @@ public class Windzone : MonoBehaviour
             return;
         }
 
-        var f = curve.Evaluate(time);
+        var value = curve.Evaluate(time);
 
         // The curve value maps linearly onto the force range, so with min 0 and max 200 a value of
         // 0.5 gives a force of 100.
-        effector.forceMagnitude = f * (max - min) + min;
+        effector.forceMagnitude = value * (max - min) + min;
 
         if (particles != null)
         {
             var main = particles.main;
             // Particle alpha follows the curve value directly, so the curve should stay between 0
             // and 1.
-            main.startColor = new Color(1, 1, 1, f);
+            main.startColor = new Color(1, 1, 1, value);
         }
 
         if (sound != null)
         {
-            sound.volume = f * (maxVolume - minVolume) + minVolume;
+            sound.volume = value * (maxVolume - minVolume) + minVolume;
         }
 
         // Time grows without bound, and the curve's post-wrap mode, PingPong by default, makes it
