@@ -162,7 +162,7 @@ public class Collector : MonoBehaviour
   // Commands
 
   [YarnCommand("dropItem")]
-  public void PickUpViaDialog(string[] args)
+  public void DropViaDialog(string[] args)
   {
     // Forced so it works while dialogue is running.
     Drop(true);

@@ -15,8 +15,8 @@ public class LightTextureCreator : MonoBehaviour
     public const int MAX_LIGHT_COUNT = 128;
 
     #region Private fields
-    private int SCREEN_WIDTH = 720;
-    private int SCREEN_HEIGHT = 480;
+    private int textureWidth = 720;
+    private int textureHeight = 480;
 
     private float screenRatio;
 
@@ -49,7 +49,7 @@ public class LightTextureCreator : MonoBehaviour
     void Start()
     {
         InitTexture();
-        // Buffer sizes come from SCREEN_WIDTH and SCREEN_HEIGHT, so InitTexture must run first.
+        // Buffer sizes come from textureWidth and textureHeight, so InitTexture must run first.
         CreateBuffers();
     }
 
@@ -59,10 +59,10 @@ public class LightTextureCreator : MonoBehaviour
         // that is 568.9, rounded up to 569 columns.
         float height = 64f * camera.orthographicSize;
         float width = height * Screen.width / Screen.height;
-        SCREEN_HEIGHT = Mathf.CeilToInt(height);
-        SCREEN_WIDTH = Mathf.CeilToInt(width);
+        textureHeight = Mathf.CeilToInt(height);
+        textureWidth = Mathf.CeilToInt(width);
         // Prepare texture to send to shader
-        texture = new Texture2D(SCREEN_WIDTH, SCREEN_HEIGHT, TextureFormat.ARGB32, false);
+        texture = new Texture2D(textureWidth, textureHeight, TextureFormat.ARGB32, false);
         texture.wrapMode = TextureWrapMode.Clamp;
         texture.filterMode = FilterMode.Point;
         texture.Apply();
@@ -103,16 +103,16 @@ public class LightTextureCreator : MonoBehaviour
         shader.SetFloats("cameraPosition", cameraPosition);
         shader.SetFloat("fallOff", fallOff);
 
-        shader.SetInt("texWidth", SCREEN_WIDTH);
-        shader.SetInt("texHeight", SCREEN_HEIGHT);
+        shader.SetInt("texWidth", textureWidth);
+        shader.SetInt("texHeight", textureHeight);
         // Rounding up covers the edge pixels: 569 / 8 gives 72 groups.
-        int x = Mathf.CeilToInt(SCREEN_WIDTH / (float)THREAD_SIZE);
-        int y = Mathf.CeilToInt(SCREEN_HEIGHT / (float)THREAD_SIZE);
+        int x = Mathf.CeilToInt(textureWidth / (float)THREAD_SIZE);
+        int y = Mathf.CeilToInt(textureHeight / (float)THREAD_SIZE);
         shader.Dispatch(0, x, y, 1);
 
         // A Color is four floats, matching the pixels stride. GetData reads back from the GPU on
         // every call.
-        Color[] pixels = new Color[SCREEN_WIDTH * SCREEN_HEIGHT];
+        Color[] pixels = new Color[textureWidth * textureHeight];
         pixelsBuffer.GetData(pixels);
 
         texture.SetPixels(pixels);
@@ -131,7 +131,7 @@ public class LightTextureCreator : MonoBehaviour
     public void CreateBuffers()
     {
         lightInfoBuffer = new ComputeBuffer(MAX_LIGHT_COUNT, sizeof(float) * 4);
-        pixelsBuffer = new ComputeBuffer(SCREEN_WIDTH * SCREEN_HEIGHT, sizeof(float) * 4);
+        pixelsBuffer = new ComputeBuffer(textureWidth * textureHeight, sizeof(float) * 4);
     }
 
     public void DisposeBuffers()

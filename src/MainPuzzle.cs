@@ -20,7 +20,7 @@ public class MainPuzzle : MonoBehaviour
     public GameObject finalTrigger;
     public AmbienceController ambienceContr;
     public AmbienceSettings redAmbienceSetting;
-    private int maxListSize;
+    private int solvedCount;
 
 
     /// <summary>
@@ -87,16 +87,16 @@ public class MainPuzzle : MonoBehaviour
     /// </summary>
     public void CalculateCircuitPuzzle()
     {
-        maxListSize = 0;
+        solvedCount = 0;
         for(int i = 0; i < listSize; i++)
         {
             if (allPuzzles[i].isSolved)
                 {
-                maxListSize++;
+                solvedCount++;
                 }
         }
 
-        if(maxListSize == listSize)
+        if(solvedCount == listSize)
         {
             ShutPuzzlesOff();
         }

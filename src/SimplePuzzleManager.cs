@@ -9,7 +9,7 @@ public class SimplePuzzleManager : MonoBehaviour
     public List<SimplePuzzle> allPuzzles = new List<SimplePuzzle>();
     public MainPanel mp;
     private int listSize;
-    private int maxListSize;
+    private int solvedCount;
     public int spriteToActivate;
 
     // Start is called before the first frame update
@@ -21,18 +21,18 @@ public class SimplePuzzleManager : MonoBehaviour
 
     public void CheckSimplePuzzleSolved()
     {
-        maxListSize = 0;
+        solvedCount = 0;
         for (int i = 0; i < listSize; i++)
         {
             if (allPuzzles[i].isSolved)
             {
-                maxListSize++;
+                solvedCount++;
             }
         }
 
         // Every piece is locked through wholeIsSolved before the report. This stops further
         // presses, so the panel score rises once per group.
-        if (maxListSize == listSize)
+        if (solvedCount == listSize)
         {
             for (int i = 0; i < listSize; i++)
             {

@@ -20,7 +20,7 @@ public class WoodySetup : MonoBehaviour
             animator = GetComponent<Animator>();
             animator.SetInteger("animationIndex", 1);
         }
-        else if (((JointsAreaState)GeneralAreaState.CurrentAreaState).woodyIsFree && ((JointsAreaState)GeneralAreaState.CurrentAreaState).woodyIsFree)
+        else if (((JointsAreaState)GeneralAreaState.CurrentAreaState).woodyIsFree && ((JointsAreaState)GeneralAreaState.CurrentAreaState).woodyIsHealed)
         {
             gameObject.GetComponent<changeAnimation>().currentIndex = 2;
             transform.position = teleporterPosition.position;
