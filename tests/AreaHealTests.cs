@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13: the heal command, healed-only parts and objects kept until Woody is free.</summary>
+/// <summary>The heal command, healed-only parts and objects kept until Woody is free.</summary>
 public class AreaHealTests : GameTest
 {
     internal static AmbienceSettings Ambience(float shadow, Color light)

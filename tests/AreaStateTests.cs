@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J13: one area state per type survives, and per-object state is kept by id.</summary>
+/// <summary>One area state per type survives, and per-object state is kept by id.</summary>
 public class AreaStateTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;
 
-/// <summary>J19: the brain rooms and the hub.</summary>
+/// <summary>The brain rooms and the hub.</summary>
 public class BrainTests : PartsTest
 {
     static Item[] Items(string name) => new[] { 1, 2, 3 }.Select(i => GameScenes.CreateItem(name + i, ItemType.Key)).ToArray();

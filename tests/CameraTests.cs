@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J5: the camera follows the player, shifts for dialogues, shakes and keeps to the room.</summary>
+/// <summary>The camera follows the player, shifts for dialogues, shakes and keeps to the room.</summary>
 public class CameraTests : GameTest
 {
     // Entered the wrong way round; OnValidate swaps them: x -20..12, y -10..10; view 5 * 16/9 wide.

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Yarn.Unity;
 
-/// <summary>J12: cutscene dialogues, cutscene and dialogue testers, credits, components switched by state.</summary>
+/// <summary>Cutscene dialogues, cutscene and dialogue testers, credits, components switched by state.</summary>
 public class CutsceneTests : GameTest
 {
     int Intro(Action<CutsceneDialogController> set) => AddRoom("Intro", () =>

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J11: item hand-ins, next states, kept NPC state, start nodes, typing, log, options, variables.</summary>
-public class DialogueJobTests : GameTest
+/// <summary>Item hand-ins, next states, kept NPC state, start nodes, typing, log, options, variables.</summary>
+public class DialogueRulesTests : GameTest
 {
     static DialogState State(string script, DialogState next = null, string itemNode = null)
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J11: talking to an NPC runs its Yarn script through the dialogue UI.</summary>
+/// <summary>Talking to an NPC runs its Yarn script through the dialogue UI.</summary>
 public class DialogueTests : GameTest
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8: doors, locked doors and keys.</summary>
+/// <summary>Doors, locked doors and keys.</summary>
 public class DoorTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using S = HeartAreaState.State;
 
-/// <summary>J16: the heart's story, from Piper's first talk through the pipes to the end.</summary>
+/// <summary>The heart's story, from Piper's first talk through the pipes to the end.</summary>
 public class HeartTests : GameTest
 {
     internal static DialogState Talk(string line, DialogState next = null)

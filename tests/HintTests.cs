@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10: timed hints from areas and things, on a background sized to the text.</summary>
+/// <summary>Timed hints from areas and things, on a background sized to the text.</summary>
 public class HintTests : GameTest
 {
     [Fact]

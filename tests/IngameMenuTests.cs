@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J3: the in-game menu.</summary>
+/// <summary>The in-game menu.</summary>
 public class IngameMenuTests : GameTest
 {
     [Fact]

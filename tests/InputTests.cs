@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using InputSystem = UnityEngine.InputSystem.InputSystem;
 
-/// <summary>J2 (main menu), J4 (walking) and J6 (interaction), played with keys.</summary>
+/// <summary>The main menu, walking and interaction, played with keys.</summary>
 public class InputTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J7: one item is carried at a time, dropped, and kept where it was dropped.</summary>
+/// <summary>One item is carried at a time, dropped, and kept where it was dropped.</summary>
 public class ItemTests : GameTest
 {
     static readonly Item Bottle = GameScenes.CreateItem("Bottle", ItemType.emptyBottle);

@@ -3,7 +3,7 @@ using UnityEngine.Tilemaps;
 using Xunit;
 using static HeartTests;
 
-/// <summary>J17: valve, chair, sink, Woody freed and healed by dialogue, the key, traps.</summary>
+/// <summary>Valve, chair, sink, Woody freed and healed by dialogue, the key, traps.</summary>
 public class JointsTests : GameTest
 {
     static JointsAreaState Area => (JointsAreaState)GeneralAreaState.CurrentAreaState;

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static AreaHealTests;
 
-/// <summary>J14: ambience blends, the light texture, electric parts (fades: SceneTests).</summary>
+/// <summary>Ambience blends, the light texture, electric parts (fades: SceneTests).</summary>
 public class LightingTests : GameTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 using static UnityEngine.EngineHost;
 using B = LungsAreaState.StoryBeat;
 
-/// <summary>Helpers for the J18-J20 tests.</summary>
+/// <summary>Helpers for the lungs, brain and scene-part tests.</summary>
 public abstract class PartsTest : GameTest
 {
     protected static GameObject At(string name, float x, float y = 0)
@@ -59,7 +59,7 @@ public abstract class PartsTest : GameTest
     }
 }
 
-/// <summary>J18: the lungs.</summary>
+/// <summary>The lungs.</summary>
 public class LungsTests : PartsTest
 {
     LungsAreaState area;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J8: saved doors, grate, lever, slot; J9: heart exit and the safety switch in the lungs finale.</summary>
+/// <summary>Saved doors, grate, lever, slot; the heart exit and the safety switch in the lungs finale.</summary>
 public class RoomPartsTests : GameTest
 {
     internal static T Put<T>(float x) where T : Component

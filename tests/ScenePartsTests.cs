@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static UnityEngine.EngineHost;
 
-/// <summary>J20: small scene parts.</summary>
+/// <summary>Small scene parts.</summary>
 public class ScenePartsTests : PartsTest
 {
     [Fact]

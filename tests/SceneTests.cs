@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J1 (start) and J9 (scene transitions).</summary>
+/// <summary>The start and scene transitions.</summary>
 public class SceneTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static AreaHealTests;
 
-/// <summary>J15: named sounds, ambience, fades, sound commands, the filter sound and coughing.</summary>
+/// <summary>Named sounds, ambience, fades, sound commands, the filter sound and coughing.</summary>
 public class SoundTests : GameTest
 {
     static AudioSource Sounds => Find<SoundManager>().GetComponent<AudioSource>();
