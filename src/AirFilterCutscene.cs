@@ -47,7 +47,7 @@ public class AirFilterCutscene : MonoBehaviour
         Singleton<SoundManager>.Instance.PlayOneShot("snd_roomComplete");
         // The 7 second wait covers the cleaning sound while the screen is still black.
         yield return new WaitForSeconds(7);
-        FindObjectOfType<FilterSFX>().ToggleCleanFilter(null);
+        FindObjectOfType<FilterSFX>().SwitchToCleanFilter(null);
         yield return Singleton<PostProcessLighting>.Instance.FadeOutColor(Color.black, 2);
         // Play resumes before the leader speaks, because NPCDialog.Execute does nothing while the
         // state is Dialog.

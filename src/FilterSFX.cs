@@ -34,14 +34,13 @@ public class FilterSFX : MonoBehaviour
     {
         // The volume falls off over squared distance. It is full up to maxDistance, silent at
         // twice that, and with the default of 50 a squared distance of 75 gives 0.5.
-        float f = 1 - Mathf.Clamp01(((soundCenter - player.position).sqrMagnitude - maxDistance) / maxDistance);
-        source.volume = f;
+        source.volume = 1 - Mathf.Clamp01(((soundCenter - player.position).sqrMagnitude - maxDistance) / maxDistance);
     }
 
     [YarnCommand("cleanFilter")]
-    public void ToggleCleanFilter(string[] args)
+    public void SwitchToCleanFilter(string[] args)
     {
-        // Despite the name, this always switches to the working clip and never back.
+        // Always switches to the working clip, never back.
         source.clip = working;
         source.Play();
     }
