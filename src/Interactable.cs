@@ -16,7 +16,7 @@ public class Interactable: MonoBehaviour
 
     public Component actingComponent;
 
-    private IAction interactable;
+    private IAction action;
     private IDynamicInteraction dynamicInteraction;
 
     private bool inactive = false;
@@ -64,7 +64,7 @@ public class Interactable: MonoBehaviour
             return;
         }
 
-        interactable = actingComponent as IAction;
+        action = actingComponent as IAction;
 
         // The dynamic suffix is optional. Only acting components that implement
         // IDynamicInteraction add text.
@@ -115,7 +115,7 @@ public class Interactable: MonoBehaviour
     public bool OnInteract(GameObject interactor) 
     {
         if (Inactive) return false;
-        bool interactionSuccesful = interactable.Execute(interactor.gameObject);
+        bool interactionSuccesful = action.Execute(interactor.gameObject);
         ConcatDialog(interactor.gameObject);
 
         return interactionSuccesful;
