@@ -26,11 +26,11 @@ public class GameInitializer : MonoBehaviour
     /// </summary>
     private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        foreach (GameObject gameObject in scene.GetRootGameObjects())
+        foreach (GameObject rootObject in scene.GetRootGameObjects())
         {
-            if(gameObject.tag == "Player")
+            if(rootObject.tag == "Player")
             {
-                gameObject.transform.position = Vector3.zero;
+                rootObject.transform.position = Vector3.zero;
                 break;
             }
         }
