@@ -38,9 +38,9 @@ public class AreaStateTests : GameTest
             new GameObject("AreaState").AddComponent<MainAreaState>();
             foreach (var (name, x) in new[] { ("Crate", 2f), ("Rock", 50f), ("Rock", 60f) })
             {
-                var crate = new GameObject(name);
-                crate.transform.position = new Vector3(x, 2);
-                crate.AddComponent<PositionWatcher>();
+                var watched = new GameObject(name);
+                watched.transform.position = new Vector3(x, 2);
+                watched.AddComponent<PositionWatcher>();
             }
         });
         EnterRoom("Store", room);
